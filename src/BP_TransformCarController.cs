@@ -82,6 +82,9 @@ public class BP_TransformCarController : MonoBehaviour {
                 carPosition = carPosition + transform.right * -1 ;
             }
         }
+        if (health == 0) {
+            isDestroyed = true;
+        }
     }
 
     IEnumerator LerpToPos(bool neg)

@@ -135,6 +135,7 @@ public class InGameNotifier : MonoBehaviour {
 
     public void onLeaderBoard()
     {
+        Social.ShowLeaderboardUI();
     }
 
     private void Awake()
@@ -781,6 +782,7 @@ public class InGameNotifier : MonoBehaviour {
         if( isGameStarted )
         {
             UpdateGUI();
+            updateEnemyCar();
             // The top-speed time accumulates into elapsedTime only when the car drops below
             // MaxSpeed. Time still running when the game ends is not included.
             if (CurrentCar.velo >= CurrentCar.MaxSpeed && !isFast)
@@ -1012,8 +1014,8 @@ public class InGameNotifier : MonoBehaviour {
         {
             temp = 0;
         }
-        // Here modes 1 and 2 search AICars and mode 3 searches AICars2Way.
-        if (Shared.Instance.mode == 1 || Shared.Instance.mode == 2)
+        // Modes 1 and 3 search AICars and mode 2 searches AICars2Way, the cars that each mode drives.
+        if (Shared.Instance.mode == 1 || Shared.Instance.mode == 3)
         {
             for (int i = 0; i < AICars.Length; i++)
             {
@@ -1027,7 +1029,7 @@ public class InGameNotifier : MonoBehaviour {
                 }
             }
         }
-        if (Shared.Instance.mode == 3)
+        if (Shared.Instance.mode == 2)
         {
             for (int i = 0; i < AICars2Way.Length; i++)
             {
