@@ -106,14 +106,15 @@ public static class Program
             .Where(rect => !(rect is UILabel) && Shows(rect.transform)).Select(rect => rect.name)));
         Console.WriteLine("buttons off: " + string.Join(", ", Object.FindObjectsOfType<UIButton>().Where(button => !button.enabled).Select(button => button.name)));
         var car = RaceScene.Car;
+        var sounds = car.GetComponents<AudioSource>();
         Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "car {0} at {1} heading {2:0.0} speed {3:0.000} gear {4} health {5}{6} sparks: {7}; engine pitch {8:0.000}, brake sound {9}",
             car.name, car.transform.position, car.transform.eulerAngles.y, car.velo, car.gear, car.health, car.isDestroyed ? " destroyed" : "",
             string.Join(", ", new[] { car.sparkLeft, car.sparkRight, car.leftFrontSpark, car.rightFrontSpark }.Where(spark => spark.activeSelf).Select(spark => spark.name)),
-            car.GetComponents<AudioSource>()[0].pitch, car.GetComponents<AudioSource>()[2].isPlaying ? "playing" : "off"));
+            sounds[0].pitch, sounds[2].isPlaying ? "playing" : "off"));
         // The road's centre line, between lanes 2 and 3, at the row nearest the car and further on.
         var road = BP_RoadBuilder.Instance;
         var centre = road.pointsLane2.Select((point, row) => (point + road.pointsLane3[row]) * 0.5f).ToList();
-        int near = centre.IndexOf(centre.OrderBy(point => Vector3.Distance(point, car.transform.position)).First());
+        int near = Enumerable.Range(0, centre.Count).MinBy(row => Vector3.Distance(centre[row], car.transform.position));
         Console.WriteLine("road centre " + centre[near] + string.Concat(new[] { 20, 40 }.Select(ahead =>
             centre.Skip(near).FirstOrDefault(point => Vector3.Distance(point, centre[near]) >= ahead, centre.Last())).Select(point => string.Format(
             CultureInfo.InvariantCulture, ", {0:0} on {1} heading {2:0.0}", Vector3.Distance(point, centre[near]), point, Quaternion.LookRotation(point - centre[near]).eulerAngles.y))));
