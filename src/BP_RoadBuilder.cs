@@ -140,6 +140,7 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
         {
             roadObject.transform.gameObject.AddComponent<MeshFilter>();
             roadObject.transform.gameObject.AddComponent<MeshRenderer>();
+            meshFilter = roadObject.transform.GetComponent<MeshFilter>();
         }
 
         meshFilter.mesh = mesh;
@@ -298,13 +299,14 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
                 GenerateRoadSegment(lastPosition, lastAngle, (segmentCount * 10), rand > 75 ? true : false, segmentCount * 10);
 
                 // A segment after the first places buildings at rows 3, 6, ..., 18. That is 6 per
-                // side, 12 in all.
-                for (int i = 0;i < 6 * 2; i++)
+                // side, 12 in all. The first segment also places them at row 0, 14 in all.
+                int placed = cutFromRoad == 40 ? 7 * 2 : 6 * 2;
+                for (int i = 0;i < placed; i++)
                 {
                     Destroy(instantiatedBuildings[i]);
                 }
 
-                instantiatedBuildings.RemoveRange(0, 6 * 2);
+                instantiatedBuildings.RemoveRange(0, placed);
             }
         }
     }
@@ -626,6 +628,7 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
 
         rightSideWalkMesh.vertices = rightSideWalkVertex.ToArray();
         rightSideWalkMesh.triangles = rightSideWalkTriangles.ToArray();
+        rightSideWalkMesh.uv = rightSideWalkUV.ToArray();
 
         rightSideWalkMesh.RecalculateNormals();
         rightSideWalkMesh.Optimize();
@@ -639,6 +642,7 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
 
         leftSideWalkMesh.vertices = leftSideWalkVertex.ToArray();
         leftSideWalkMesh.triangles = leftSideWalkTriangles.ToArray();
+        leftSideWalkMesh.uv = leftSideWalkUV.ToArray();
 
         leftSideWalkMesh.RecalculateNormals();
         leftSideWalkMesh.Optimize();

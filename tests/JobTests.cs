@@ -60,7 +60,16 @@ public class JobTests
         Assert.Equal(40, BP_RoadBuilder.Instance.cutFromRoad);
         Assert.Equal(BP_RoadBuilder.Instance.roadIndex + 40, Race.Car.distanceCovered);
         Assert.True(Race.Car.distanceCovered > 60);
-        Assert.Equal(buildings, Buildings("Building02"));
+        Assert.Equal(buildings - 14 + 12, Buildings("Building02"));
+        var builder = new GameObject("SecondRoadBuilder");
+        builder.SetActive(false);
+        var second = builder.AddComponent<BP_RoadBuilder>();
+        foreach (var field in typeof(BP_RoadBuilder).GetFields())
+            field.SetValue(second, field.GetValue(BP_RoadBuilder.Instance));
+        second.roadObject = new GameObject("RoadWithNoFilter");
+        second.roadObject.AddComponent<MeshCollider>();
+        builder.SetActive(true);
+        Assert.NotEmpty(second.roadObject.GetComponent<MeshFilter>().mesh.vertices);
     }
 
     private static int Buildings(string prefab)
