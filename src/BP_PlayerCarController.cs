@@ -153,7 +153,8 @@ public class BP_PlayerCarController : BP_Singleton<BP_PlayerCarController>
 	}
 	public void lesssound()
 	{
-		if (velo >= diffSpeed && isBraking)
+		// velo is per-frame distance and diffSpeed per second, so the threshold is scaled to one frame.
+		if (velo >= diffSpeed * Time.deltaTime && isBraking && !brakeSound.isPlaying)
 		{
 			brakeSound.Play();
 			

@@ -153,7 +153,7 @@ public class BP_TransformCarController : MonoBehaviour {
                 }
                 addsound();
             }
-            else if (accelBrakeInp == 0) {
+            else if (accelBrakeInp >= 0) {
                 isBraking = false;
                 // With no input, speed drifts back toward MinSpeed from either side.
                 if (velo > MinSpeed)
@@ -187,9 +187,9 @@ public class BP_TransformCarController : MonoBehaviour {
             }
             carPosition+= transform.forward* velo ;   
         }else {
-            // Speed slows by 0.002 per call while above 0.
+            // Speed slows by 0.002 per call and stops at 0.
             if(velo>0) //effect manipulation 
-            velo-=0.002f;
+            velo = Mathf.Max(velo - 0.002f, 0);
             carPosition += transform.forward * velo; 
         }
        
@@ -290,7 +290,7 @@ public class BP_TransformCarController : MonoBehaviour {
     }
     public void lesssound() { 
         
-        if (velo >= diffSpeed && isBraking)
+        if (velo >= diffSpeed && isBraking && !brakeSound.isPlaying)
         {
             brakeSound.Play();
         }  

@@ -1077,6 +1077,7 @@ public class InGameNotifier : MonoBehaviour {
     public void PopupYesClick()
     {
         AudioListener.volume = 1;
+        Time.timeScale = 1;
         Application.LoadLevelAsync(0);
     }
 

@@ -172,6 +172,8 @@ namespace UnityEngine
         }
 
         public static int Min(int a, int b) { return Math.Min(a, b); }
+
+        public static float Max(float a, float b) { return Math.Max(a, b); }
     }
 
     public static class Random

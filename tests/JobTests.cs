@@ -227,10 +227,12 @@ public class JobTests
         var reloaded = RaceScene.Notifier;
         Assert.NotSame(notifier, reloaded);
         Assert.True(reloaded.Ctrls[1].activeSelf && !reloaded.Ctrls[0].activeSelf);
+        reloaded.OnPauseClick();
         reloaded.OnPauseScreenQuitClick();
         reloaded.PopupYesClick();
         RaceScene.Run(0.02f);
         Assert.Equal(0, Application.loadedLevel);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -317,6 +319,9 @@ public class JobTests
         Assert.Equal(4, player.gear);
         Assert.Equal(1.3f, player.sounds.pitch);
         Assert.Equal(20, player.transform.eulerAngles.y, 1);
+        player.isBraking = true;
+        player.lesssound();
+        Assert.True(player.brakeSound.isPlaying);
         player.transform.position = new Vector3(-0.5f, 1, 30);
         Vector3 point = player.ApproximatePoint;
         Assert.Contains(point, BP_RoadBuilder.Instance.pointsLane2);

@@ -38,7 +38,7 @@ public class RuleTests
         (float velo, float input, bool destroyed, float expected)[] cases =
         {
             (0.3f, 1, false, 0.302f), (0.6f, 1, false, 0.6f), (0.3f, 0, false, 0.298f), (0.1f, 0, false, 0.102f),
-            (0.3f, -1, false, 0.29f), (0.1f, -1, false, 0.1f), (0.3f, 1, true, 0.298f), (0, -1, true, 0),
+            (0.3f, -1, false, 0.29f), (0.1f, -1, false, 0.1f), (0.3f, 1, true, 0.298f), (0, -1, true, 0), (0.001f, 0, true, 0),
         };
         foreach (var step in cases)
         {
