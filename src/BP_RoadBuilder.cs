@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
-using System.Security.Policy;
 
 public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
 {
@@ -11,10 +9,10 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
   /// Lane centres sit at 1/8, 3/8, 5/8 and 7/8 of the road width from the left edge, which gives
   /// four equal lanes. With roadWidth 8 they are 1, 3, 5 and 7 units in.
   /// </summary>
-  private const float unit1 = .125f;
-  private const float unit2 = .375f;
-  private const float unit3 = .625f;
-  private const float unit4 = .875f;
+  private const float lane1Centre = .125f;
+  private const float lane2Centre = .375f;
+  private const float lane3Centre = .625f;
+  private const float lane4Centre = .875f;
 
     [SerializeField] public GameObject roadObject;
     [SerializeField] public float roadWidth;
@@ -169,7 +167,7 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
             // Random.Range(0, 100) gives 0..99, so "> 75" curves about 24 segments in 100.
             var rand = Random.Range(0, 100);
 
-            GenerateRoadSegment(lastPosition, lastAngle, (segmentCount * 10), rand > 75 ? true : false , segmentCount * 10);
+            GenerateRoadSegment(lastPosition, lastAngle, (segmentCount * 10), rand > 75, segmentCount * 10);
         }
 
         // ReturnValidPoint compares this value only with itself plus an offset, so resetting it
@@ -210,7 +208,7 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
     {
         foreach (var Car in ChangeCar.Instance.Cars)
         {
-            if (Car.gameObject.activeInHierarchy == true)
+            if (Car.gameObject.activeInHierarchy)
             {
                 followerObject = Car.transform;
                 break;
@@ -296,7 +294,7 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
 
                 int segmentCount = 2;
                 var rand = Random.Range(0, 100);
-                GenerateRoadSegment(lastPosition, lastAngle, (segmentCount * 10), rand > 75 ? true : false, segmentCount * 10);
+                GenerateRoadSegment(lastPosition, lastAngle, (segmentCount * 10), rand > 75, segmentCount * 10);
 
                 // A segment after the first places buildings at rows 3, 6, ..., 18. That is 6 per
                 // side, 12 in all. The first segment also places them at row 0, 14 in all.
@@ -382,18 +380,18 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
             leftSideWalkUV.Add(new Vector2(.5f, .5f));
             leftSideWalkUV.Add(new Vector2(1, 0 + i % 2));
 
-            Vector3 point1 = (unit1 * roadWidth) * Vector3.Normalize(right-left)  + left;
+            Vector3 lane1Point = (lane1Centre * roadWidth) * Vector3.Normalize(right-left)  + left;
 
-            Vector3 point2Lane = (unit2 * roadWidth) * Vector3.Normalize(right-left)  + left;
+            Vector3 lane2Point = (lane2Centre * roadWidth) * Vector3.Normalize(right-left)  + left;
 
-            Vector3 point3Lane = (unit3 * roadWidth) * Vector3.Normalize(right-left)  + left;
+            Vector3 lane3Point = (lane3Centre * roadWidth) * Vector3.Normalize(right-left)  + left;
 
-            Vector3 point4 = (unit4 * roadWidth) * Vector3.Normalize(right-left)  + left;
+            Vector3 lane4Point = (lane4Centre * roadWidth) * Vector3.Normalize(right-left)  + left;
 
-            pointsLane1.Add(point1);
-            pointsLane2.Add(point2Lane);
-            pointsLane3.Add(point3Lane);
-            pointsLane4.Add(point4);
+            pointsLane1.Add(lane1Point);
+            pointsLane2.Add(lane2Point);
+            pointsLane3.Add(lane3Point);
+            pointsLane4.Add(lane4Point);
 
             //BuildingPositioningAttempt
             if (i % 3 == 0)
@@ -425,33 +423,33 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
 
         // Index of the right vertex of the previous last row, so the first quad bridges the old
         // and new rows.
-        var number = startingVertexCount == 0 ? startingVertexCount : (startingVertexCount) - 2;
+        var rowStart = startingVertexCount == 0 ? startingVertexCount : startingVertexCount - 2;
 
         for (int i = 0; i < roadSegments; i++) 
         {
             // Each quad uses 2k and 2k+1 (right and left of this row) and 2k+2 and 2k+3 (the next
             // row).
-            Triangles.Add(number + (i * 2) + 2);
-            Triangles.Add(number + (i * 2) + 0);
-            Triangles.Add(number + (i * 2) + 3);
-            Triangles.Add(number + (i * 2) + 3);
-            Triangles.Add(number + (i * 2) + 0);
-            Triangles.Add(number + (i * 2) + 1);
+            Triangles.Add(rowStart + (i * 2) + 2);
+            Triangles.Add(rowStart + (i * 2) + 0);
+            Triangles.Add(rowStart + (i * 2) + 3);
+            Triangles.Add(rowStart + (i * 2) + 3);
+            Triangles.Add(rowStart + (i * 2) + 0);
+            Triangles.Add(rowStart + (i * 2) + 1);
 
-            LeftWallTriangle.Add(number + (i * 2) + 2);
-            LeftWallTriangle.Add(number + (i * 2) + 0);
-            LeftWallTriangle.Add(number + (i * 2) + 3);
-            LeftWallTriangle.Add(number + (i * 2) + 3);
-            LeftWallTriangle.Add(number + (i * 2) + 0);
-            LeftWallTriangle.Add(number + (i * 2) + 1);
+            LeftWallTriangle.Add(rowStart + (i * 2) + 2);
+            LeftWallTriangle.Add(rowStart + (i * 2) + 0);
+            LeftWallTriangle.Add(rowStart + (i * 2) + 3);
+            LeftWallTriangle.Add(rowStart + (i * 2) + 3);
+            LeftWallTriangle.Add(rowStart + (i * 2) + 0);
+            LeftWallTriangle.Add(rowStart + (i * 2) + 1);
 
             // Opposite winding to the left wall, so the two walls face opposite ways.
-            RightWallTriangle.Add(number + (i * 2) + 0);
-            RightWallTriangle.Add(number + (i * 2) + 2);
-            RightWallTriangle.Add(number + (i * 2) + 3);
-            RightWallTriangle.Add(number + (i * 2) + 0);
-            RightWallTriangle.Add(number + (i * 2) + 3);
-            RightWallTriangle.Add(number + (i * 2) + 1);
+            RightWallTriangle.Add(rowStart + (i * 2) + 0);
+            RightWallTriangle.Add(rowStart + (i * 2) + 2);
+            RightWallTriangle.Add(rowStart + (i * 2) + 3);
+            RightWallTriangle.Add(rowStart + (i * 2) + 0);
+            RightWallTriangle.Add(rowStart + (i * 2) + 3);
+            RightWallTriangle.Add(rowStart + (i * 2) + 1);
         }
 
         // For 20 rows: the first call adds 38+3+1 = 42, and later calls add 38+3-1 = 40.
@@ -500,7 +498,7 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
 
         foreach(var position in rightBuildingPositions)
         {
-            Building building = new Building();
+            Building building;
             if (Shared.Instance.env == "02"){
                 building = randomBuilding2;
             }
@@ -511,15 +509,15 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
                 building = randomBuilding;
             }
             // Keeps the prefab's own x and z tilt and takes only the yaw from the facing rotation.
-            UnityEngine.Object Building = Instantiate(building.mesh, position.position,
+            UnityEngine.Object instance = Instantiate(building.mesh, position.position,
                 Quaternion.Euler(new Vector3(building.mesh.transform.eulerAngles.x, position.angle.eulerAngles.y , building.mesh.transform.eulerAngles.z)));
-            instantiatedBuildings.Add(Building);
+            instantiatedBuildings.Add(instance);
 
         }
 
         foreach (var position in leftBuildingPositions)
         {
-            Building building = new Building();
+            Building building;
             if (Shared.Instance.env == "02"){
                 building = randomBuilding2;
             }
@@ -529,10 +527,10 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
             else{
                 building = randomBuilding;
             }
-            UnityEngine.Object Building = Instantiate(building.mesh, position.position,
+            UnityEngine.Object instance = Instantiate(building.mesh, position.position,
                 Quaternion.Euler(new Vector3(building.mesh.transform.eulerAngles.x, position.angle.eulerAngles.y, building.mesh.transform.eulerAngles.z)));
 
-	    instantiatedBuildings.Add(Building);
+	    instantiatedBuildings.Add(instance);
 
         }
 
@@ -566,7 +564,7 @@ public class BP_RoadBuilder : BP_Singleton<BP_RoadBuilder>
 
         float randomAngle = UnityEngine.Random.Range(-75f, 75f);
 
-        Vector3 moveDirectionVector = Quaternion.AngleAxis(angled == true ? startingAngle + randomAngle : startingAngle, Vector3.up) * Vector3.forward;
+        Vector3 moveDirectionVector = Quaternion.AngleAxis(angled ? startingAngle + randomAngle : startingAngle, Vector3.up) * Vector3.forward;
 
         // This reduces to moveDirectionVector.z < 0.
         if (lastGoodOffsetZPosition + moveDirectionVector.z < lastGoodOffsetZPosition)

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class BP_SmoothFollow : BP_Singleton<BP_SmoothFollow>
@@ -23,7 +22,7 @@ public class BP_SmoothFollow : BP_Singleton<BP_SmoothFollow>
         // Follows the first active car in the list. If none is active, the inspector value stays.
         foreach (var Car in ChangeCar.Instance.Cars)
         {
-            if (Car.gameObject.activeInHierarchy == true)
+            if (Car.gameObject.activeInHierarchy)
             {
                 target = Car.transform.GetComponent<BP_TransformCarController>();
                 break;

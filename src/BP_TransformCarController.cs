@@ -30,7 +30,7 @@ public class BP_TransformCarController : MonoBehaviour {
     public GameObject rightFrontSpark;
 
     public float distanceCovered;
-    private AudioSource[] sound;
+    private AudioSource[] audioSources;
     public bool isTimerActive = false;
     private AudioSource sounds;
     private AudioSource brakeSound;
@@ -43,9 +43,9 @@ public class BP_TransformCarController : MonoBehaviour {
         health = 100;
         distanceCovered = 0;
         // Needs at least three AudioSources: index 0 is the engine and index 2 the brake.
-        sound= GetComponents<AudioSource>();
-        sounds = sound[0];
-        brakeSound = sound[2];
+        audioSources= GetComponents<AudioSource>();
+        sounds = audioSources[0];
+        brakeSound = audioSources[2];
         sounds.Play();
         // The brake sound plays only at or above this speed. With MaxSpeed 2 it is 1.
         diffSpeed = MaxSpeed / 2; 
@@ -137,7 +137,7 @@ public class BP_TransformCarController : MonoBehaviour {
         TransformCar(); 
     }
     public void CalculateDistance() {
-        distanceCovered = BP_Singleton <BP_RoadBuilder>.Instance.roadIndex + BP_Singleton<BP_RoadBuilder>.Instance.cutFromRoad; 
+        distanceCovered = BP_RoadBuilder.Instance.roadIndex + BP_RoadBuilder.Instance.cutFromRoad; 
     }
      
     public void CalculateSpeed( float accelBrakeInp) {

@@ -55,7 +55,7 @@ public class InGameNotifier : MonoBehaviour {
     public UILabel overtakeMoney;
     public UILabel totalMoney;
 
-    private int tempLane2;
+    private int playerLane;
     private int overTakeCount;
     private bool isFast;
     private float timeStart;
@@ -500,23 +500,23 @@ public class InGameNotifier : MonoBehaviour {
         // 0.165 to 2.05, and 4 is 2.27 to 3.77.
         if(CurrentCar.transform.position.x > -3.7723f && CurrentCar.transform.position.x < -2.2696f)
         {
-            tempLane2 = 1;
+            playerLane = 1;
         }
         else if (CurrentCar.transform.position.x > -2.0485f && CurrentCar.transform.position.x < -0.165f)
         {
-            tempLane2 = 2;
+            playerLane = 2;
         }
         else if (CurrentCar.transform.position.x > 0.165f && CurrentCar.transform.position.x < 2.0485f)
         {
-            tempLane2 = 3;
+            playerLane = 3;
         }
         else if (CurrentCar.transform.position.x > 2.2696f && CurrentCar.transform.position.x < 3.7723f)
         {
-            tempLane2 = 4;
+            playerLane = 4;
         }
         else
         {
-            tempLane2 = 0;
+            playerLane = 0;
         }
         if (Shared.Instance.mode == 1 || Shared.Instance.mode == 3)
         {
@@ -527,7 +527,7 @@ public class InGameNotifier : MonoBehaviour {
             // stays in it across polls can be counted more than once.
             for (int i = 0; i < AICars.Length; i++)
             {
-                if (tempLane2 == 1)
+                if (playerLane == 1)
                 {
                     if (AICars[i].lane == 2)
                     {
@@ -552,7 +552,7 @@ public class InGameNotifier : MonoBehaviour {
                         }
                     }
                 }
-                if (tempLane2 == 2)
+                if (playerLane == 2)
                 {
                     if (AICars[i].lane == 3)
                     {
@@ -574,7 +574,7 @@ public class InGameNotifier : MonoBehaviour {
                         }
                     }
                 }
-                if (tempLane2 == 3)
+                if (playerLane == 3)
                 {
                     if (AICars[i].lane == 4)
                     {
@@ -602,7 +602,7 @@ public class InGameNotifier : MonoBehaviour {
         {
             for (int i = 0; i < AICars2Way.Length; i++)
             {
-                if (tempLane2 == 1)
+                if (playerLane == 1)
                 {
                     if (AICars2Way[i].lane == 2)
                     {
@@ -624,7 +624,7 @@ public class InGameNotifier : MonoBehaviour {
                         }
                     }
                 }
-                if (tempLane2 == 2)
+                if (playerLane == 2)
                 {
                     if (AICars2Way[i].lane == 3)
                     {
@@ -646,7 +646,7 @@ public class InGameNotifier : MonoBehaviour {
                         }
                     }
                 }
-                if (tempLane2 == 3)
+                if (playerLane == 3)
                 {
                     if (AICars2Way[i].lane == 4)
                     {
@@ -672,7 +672,7 @@ public class InGameNotifier : MonoBehaviour {
 
             for (int i = 0; i < AICars2WayOp.Length; i++)
             {
-                if (tempLane2 == 1)
+                if (playerLane == 1)
                 {
                     if (AICars2WayOp[i].lane == 2)
                     {
@@ -694,7 +694,7 @@ public class InGameNotifier : MonoBehaviour {
                         }
                     }
                 }
-                if (tempLane2 == 2)
+                if (playerLane == 2)
                 {
                     if (AICars2WayOp[i].lane == 3)
                     {
@@ -716,7 +716,7 @@ public class InGameNotifier : MonoBehaviour {
                         }
                     }
                 }
-                if (tempLane2 == 3)
+                if (playerLane == 3)
                 {
                     if (AICars2WayOp[i].lane == 4)
                     {
@@ -879,13 +879,13 @@ public class InGameNotifier : MonoBehaviour {
             GameOverDistanceMoney.text = (float.Parse(distance.text) * 10).ToString("f0");
             totalSpeed.text = elapsedTime.ToString("00.0") + " S";
             overtake.text = overTakeCount.ToString();
-            overtakeMoney.text = ((int)(overTakeCount) * 20).ToString();
+            overtakeMoney.text = (overTakeCount * 20).ToString();
             float temp;
             // The elapsed time is rounded to one decimal through formatting, so the coins match
             // the displayed seconds.
             if (float.TryParse(elapsedTime.ToString("00.0"), out temp))
             {
-				totalSpeedMoney.text = ((temp) * 10).ToString ();
+				totalSpeedMoney.text = (temp * 10).ToString ();
             }
             // If any part fails to parse, nothing is credited and the total label keeps its
             // previous text.
@@ -993,33 +993,33 @@ public class InGameNotifier : MonoBehaviour {
         hornAudio.Play();
         TransformCarControllerAI nearestCar = null;
         float distance = 1000000;
-        int temp;
+        int lane;
         if (CurrentCar.transform.position.x > -3.7723f && CurrentCar.transform.position.x < -2.2696f)
         {
-            temp = 1;
+            lane = 1;
         }
         else if (CurrentCar.transform.position.x > -2.0485f && CurrentCar.transform.position.x < -0.165f)
         {
-            temp = 2;
+            lane = 2;
         }
         else if (CurrentCar.transform.position.x > 0.165f && CurrentCar.transform.position.x < 2.0485f)
         {
-            temp = 3;
+            lane = 3;
         }
         else if (CurrentCar.transform.position.x > 2.2696f && CurrentCar.transform.position.x < 3.7723f)
         {
-            temp = 4;
+            lane = 4;
         }
         else
         {
-            temp = 0;
+            lane = 0;
         }
         // Modes 1 and 3 search AICars and mode 2 searches AICars2Way, the cars that each mode drives.
         if (Shared.Instance.mode == 1 || Shared.Instance.mode == 3)
         {
             for (int i = 0; i < AICars.Length; i++)
             {
-                if (AICars[i].lane == temp)
+                if (AICars[i].lane == lane)
                 {
                     if ((AICars[i].transform.position.z - CurrentCar.transform.position.z) < distance)
                     {
@@ -1033,7 +1033,7 @@ public class InGameNotifier : MonoBehaviour {
         {
             for (int i = 0; i < AICars2Way.Length; i++)
             {
-                if (AICars2Way[i].lane == temp)
+                if (AICars2Way[i].lane == lane)
                 {
                     if ((AICars2Way[i].transform.position.z - CurrentCar.transform.position.z) < distance)
                     {
