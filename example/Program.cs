@@ -43,7 +43,7 @@ public static class Program
             }
             if (Application.loadedLevel != 1)
             {
-                Console.WriteLine("Level " + Application.loadedLevel + ", the menu, is not in this commit: the run ends.");
+                Console.WriteLine("Level " + Application.loadedLevel + ", the menu, is not part of these scripts: the run ends.");
                 return;
             }
             PrintScreen();

@@ -1,6 +1,6 @@
 // The engine's part for level 1, the race: builds the scene from the game's own classes with the
 // fields that the editor would set, registers it so that reloads rebuild it, runs its frames and
-// delivers what the touch screen and the physics would. Level 0, the menu, is not in this commit.
+// delivers what the touch screen and the physics would. Level 0, the menu, is not part of these scripts.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -3,15 +3,15 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test a job of JOBS.md, each through the race scene that the start builds.
+/// One test for each thing that the game offers, each through the race scene that the start builds.
 /// </summary>
-public class JobTests
+public class GameTests
 {
     [Fact]
     public void RaceStartCountsDownThenGivesTheSavedCarItsStats()
     {
         var notifier = Race.Start(1, "01", "SelectedCar=03");
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(1, notifier.count3.alpha);
         Assert.Equal("Car03", Race.Car.name);
         RaceScene.Run(3.2f);
@@ -39,7 +39,7 @@ public class JobTests
         Assert.InRange(car.carModel.localEulerAngles.x, 358, 359.9f);
         Assert.True(car.transform.position.z > 70 && car.distanceCovered > 60);
         float velo = car.velo;
-        RaceScene.Drive(0, -1, 0.02f);
+        RaceScene.Drive(0, -1, RaceScene.FrameTime);
         Assert.Equal(velo - car.brakeValue, car.velo, 4);
         Assert.True(car.GetComponents<AudioSource>()[2].isPlaying);
         RaceScene.Drive(1, 1, 0.5f);
@@ -105,14 +105,14 @@ public class JobTests
         Assert.Equal(70, car.health);
         Assert.Equal(velo / 2, car.velo);
         Assert.True(car.leftFrontSpark.activeSelf);
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(x + 1, car.transform.position.x, 3);
         RaceScene.Touch("SideWallLeft", false);
         Assert.False(car.leftFrontSpark.activeSelf);
         for (int i = 0; i < 4; i++)
             RaceScene.Touch("AI2", true);
         Assert.True(car.isDestroyed);
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(1, notifier.GameOverScreen.alpha);
     }
 
@@ -162,7 +162,7 @@ public class JobTests
         RaceScene.Drive(0, 1, 4);
         for (int i = 0; i < 5; i++)
             RaceScene.Touch("AI2Way3", true);
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(1, notifier.GameOverScreen.alpha);
         Assert.Equal(notifier.distance.text + " KM", notifier.GameOverDistance.text);
         float total = float.Parse(notifier.GameOverDistanceMoney.text) + float.Parse(notifier.overtakeMoney.text) + float.Parse(notifier.totalSpeedMoney.text);
@@ -173,7 +173,7 @@ public class JobTests
         Assert.DoesNotContain(notifier.AICars2Way.Concat<BP_CarAI>(notifier.AICars2WayOp), car => car.gameObject.activeSelf);
         Assert.False(notifier.pause.enabled || notifier.cameraButton.enabled);
         notifier.OnGameOverScreenRaceClick();
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(total, Shared.Instance.currency);
     }
 
@@ -191,7 +191,7 @@ public class JobTests
         Assert.Equal(1, SimpleActivatorMenu.Instance.activeCamera);
         Assert.Equal(2.1f, BP_SmoothFollow.Instance.height);
         CrossPlatformInput.PressButton("NextCamera");
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(2, SimpleActivatorMenu.Instance.activeCamera);
         Assert.Equal(4, BP_SmoothFollow.Instance.distance);
     }
@@ -230,7 +230,7 @@ public class JobTests
         reloaded.OnPauseClick();
         reloaded.OnPauseScreenQuitClick();
         reloaded.PopupYesClick();
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(0, Application.loadedLevel);
         Assert.Equal(1, Time.timeScale);
     }
@@ -240,15 +240,15 @@ public class JobTests
     {
         var notifier = Race.Started();
         Race.Car.isDestroyed = true;
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         notifier.OnGameOverScreenRaceClick();
         Assert.False(InGameNotifier.isGameStarted);
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(1, Application.loadedLevel);
         Assert.NotSame(notifier, RaceScene.Notifier);
         Assert.Equal(0, RaceScene.Notifier.GameOverScreen.alpha);
         RaceScene.Notifier.OnGameOverScreenQuitClick();
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(0, Application.loadedLevel);
     }
 
@@ -302,7 +302,7 @@ public class JobTests
     public void ThePlayerCarControllerAlwaysMovesForwardAndFindsALanePoint()
     {
         Race.Start();
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         var player = new GameObject("PlayerCar").AddComponent<BP_PlayerCarController>();
         player.MaxSpeed = 20;
         player.MaxSteer = 40;
@@ -334,7 +334,7 @@ public class JobTests
     public void ThePlayerCollisionLogsWhatTheCarHits()
     {
         Race.Start();
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Contains("OTHER:  SideWallRight", Race.Output(() => RaceScene.Touch("SideWallRight", true)));
     }
 
@@ -342,11 +342,11 @@ public class JobTests
     public void StoredAudioSettingsMuteTheListenerOrTheMusicAtStart()
     {
         var notifier = Race.Start(1, "01", "Sound=OFF");
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(0, AudioListener.volume);
         Assert.Equal(1, notifier.audio[0].volume);
         notifier = Race.Start(1, "01", "Music=OFF");
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.Equal(1, AudioListener.volume);
         Assert.Equal(0, notifier.audio[0].volume);
     }

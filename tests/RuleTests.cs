@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules, branches and error paths that the jobs rest on.
+/// The rules, branches and error paths that the game rests on.
 /// </summary>
 public class RuleTests
 {
@@ -11,7 +11,7 @@ public class RuleTests
     public void GearsShiftPastEachThresholdAndSetThePitchOnlyOnAChange()
     {
         Race.Start();
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         var car = Race.Car;
         var engine = car.GetComponent<AudioSource>();
         float[] velocities = { 0.1f, 0.25f, 0.35f, 0.45f, 0.55f };
@@ -128,7 +128,7 @@ public class RuleTests
         RaceScene.Drive(0, 1, 8);
         RaceScene.Drive(0, -1, 0.5f);
         Race.Car.isDestroyed = true;
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         float seconds = float.Parse(notifier.totalSpeed.text.TrimEnd('S', ' '));
         Assert.True(seconds > 1);
         Assert.Equal((seconds * 10).ToString(), notifier.totalSpeedMoney.text);
@@ -143,14 +143,14 @@ public class RuleTests
     private static BP_RoadBuilder RecycleRoad(int times)
     {
         Race.Start();
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         var road = BP_RoadBuilder.Instance;
         road.followerObject = new GameObject("Follower").transform;
         for (int i = 0; i < times; i++)
         {
             int row = road.cutFromRoad / 2 + 35;
             road.followerObject.position = (road.pointsLane2[row] + road.pointsLane3[row]) * 0.5f;
-            RaceScene.Run(0.02f);
+            RaceScene.Run(RaceScene.FrameTime);
         }
         return road;
     }
@@ -195,12 +195,12 @@ public class RuleTests
         RaceScene.Run(0.1f);
         Assert.True(oncoming[2].transform.position.z < z);
         oncoming[0].transform.position = Race.Car.transform.position - new Vector3(0, 0, 5);
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.False(oncoming[0].gameObject.activeSelf || oncoming[0].enabled);
         Assert.True(oncoming[1].gameObject.activeSelf && oncoming[1].enabled);
         Assert.True(oncoming[2].gameObject.activeSelf);
         oncoming[1].transform.position = Race.Car.transform.position - new Vector3(0, 0, 5);
-        RaceScene.Run(0.02f);
+        RaceScene.Run(RaceScene.FrameTime);
         Assert.True(oncoming[0].gameObject.activeSelf);
         Assert.False(oncoming[1].gameObject.activeSelf);
     }
