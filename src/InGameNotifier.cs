@@ -541,9 +541,9 @@ public class InGameNotifier : MonoBehaviour {
                                     {
                                         overTakeCount += 1;
                                         // isActive is set after the invoke, but the first
-                                        // showLabel2 call happens only on a later frame, so it
+                                        // showOvertakeLabel call happens only on a later frame, so it
                                         // sees true and plays the label forward.
-                                        InvokeRepeating("showLabel2", 0, 2.5f);
+                                        InvokeRepeating("showOvertakeLabel", 0, 2.5f);
                                         isActive = true;
                                         overtakeLabel.text = overTakeCount.ToString();
                                     }
@@ -565,7 +565,7 @@ public class InGameNotifier : MonoBehaviour {
                                     if ((AICars[i].transform.position.z - CurrentCar.transform.position.z) > -5f)
                                     {
                                         overTakeCount += 1;
-                                        InvokeRepeating("showLabel2", 0, 2.5f);
+                                        InvokeRepeating("showOvertakeLabel", 0, 2.5f);
                                         isActive = true;
                                         overtakeLabel.text = overTakeCount.ToString();
                                     }
@@ -587,7 +587,7 @@ public class InGameNotifier : MonoBehaviour {
                                     if ((AICars[i].transform.position.z - CurrentCar.transform.position.z) > -5f)
                                     {
                                         overTakeCount += 1;
-                                        InvokeRepeating("showLabel2", 0, 2.5f);
+                                        InvokeRepeating("showOvertakeLabel", 0, 2.5f);
                                         isActive = true;
                                         overtakeLabel.text = overTakeCount.ToString();
                                     }
@@ -615,7 +615,7 @@ public class InGameNotifier : MonoBehaviour {
                                     if ((AICars2Way[i].transform.position.z - CurrentCar.transform.position.z) > -5f)
                                     {
                                         overTakeCount += 1;
-                                        InvokeRepeating("showLabel2", 0, 2.5f);
+                                        InvokeRepeating("showOvertakeLabel", 0, 2.5f);
                                         isActive = true;
                                         overtakeLabel.text = overTakeCount.ToString();
                                     }
@@ -637,7 +637,7 @@ public class InGameNotifier : MonoBehaviour {
                                     if ((AICars2Way[i].transform.position.z - CurrentCar.transform.position.z) > -5f)
                                     {
                                         overTakeCount += 1;
-                                        InvokeRepeating("showLabel2", 0, 2.5f);
+                                        InvokeRepeating("showOvertakeLabel", 0, 2.5f);
                                         isActive = true;
                                         overtakeLabel.text = overTakeCount.ToString();
                                     }
@@ -659,7 +659,7 @@ public class InGameNotifier : MonoBehaviour {
                                     if ((AICars2Way[i].transform.position.z - CurrentCar.transform.position.z) > -5f)
                                     {
                                         overTakeCount += 1;
-                                        InvokeRepeating("showLabel2", 0, 2.5f);
+                                        InvokeRepeating("showOvertakeLabel", 0, 2.5f);
                                         isActive = true;
                                         overtakeLabel.text = overTakeCount.ToString();
                                     }
@@ -685,7 +685,7 @@ public class InGameNotifier : MonoBehaviour {
                                     if ((AICars2WayOp[i].transform.position.z - CurrentCar.transform.position.z) > -5f)
                                     {
                                         overTakeCount += 1;
-                                        InvokeRepeating("showLabel2", 0, 2.5f);
+                                        InvokeRepeating("showOvertakeLabel", 0, 2.5f);
                                         isActive = true;
                                         overtakeLabel.text = overTakeCount.ToString();
                                     }
@@ -707,7 +707,7 @@ public class InGameNotifier : MonoBehaviour {
                                     if ((AICars2WayOp[i].transform.position.z - CurrentCar.transform.position.z) > -5f)
                                     {
                                         overTakeCount += 1;
-                                        InvokeRepeating("showLabel2", 0, 2.5f);
+                                        InvokeRepeating("showOvertakeLabel", 0, 2.5f);
                                         isActive = true;
                                         overtakeLabel.text = overTakeCount.ToString();
                                     }
@@ -729,7 +729,7 @@ public class InGameNotifier : MonoBehaviour {
                                     if ((AICars2WayOp[i].transform.position.z - CurrentCar.transform.position.z) > -5f)
                                     {
                                         overTakeCount += 1;
-                                        InvokeRepeating("showLabel2", 0, 2.5f);
+                                        InvokeRepeating("showOvertakeLabel", 0, 2.5f);
                                         isActive = true;
                                         overtakeLabel.text = overTakeCount.ToString();
                                     }
@@ -747,7 +747,7 @@ public class InGameNotifier : MonoBehaviour {
     /// This alternates on each call. The first call plays the tween forward. The call 2.5 seconds
     /// later plays it in reverse, resets isActive, and stops the repeat.
     /// </summary>
-    void showLabel2()
+    void showOvertakeLabel()
     {
         labelTween2.Play(isActive);
         if (isActive)
@@ -757,7 +757,7 @@ public class InGameNotifier : MonoBehaviour {
         else
         {
             isActive = true;
-            CancelInvoke("showLabel2");
+            CancelInvoke("showOvertakeLabel");
         }
         
     }
@@ -766,13 +766,13 @@ public class InGameNotifier : MonoBehaviour {
 	/// Once the player is no longer at top speed, this plays the label in reverse and cancels its
 	/// own repeat.
 	/// </summary>
-	void showLabel () {
+	void showTopSpeedLabel () {
         if (isFast)
         {
         }
         else
         {
-            CancelInvoke("showLabel");
+            CancelInvoke("showTopSpeedLabel");
         }
         labelTween.Play(isFast);
 	}
@@ -799,7 +799,7 @@ public class InGameNotifier : MonoBehaviour {
             }
             if (isFast)
             {
-                InvokeRepeating("showLabel", 0.0f, 2.5f);
+                InvokeRepeating("showTopSpeedLabel", 0.0f, 2.5f);
                 timeEnd = Time.time;
                 // Shows the length of the current top-speed stretch, for example 12.34 seconds
                 // shown as "12.3s".
