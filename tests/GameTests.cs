@@ -180,8 +180,7 @@ public class GameTests
     [Fact]
     public void TheCameraFollowsTheActiveCarAndSwitchesByButtonAndInput()
     {
-        var notifier = Race.Start(1, "01", "SelectedCar=02");
-        RaceScene.Run(3.6f);
+        var notifier = Race.Started(1, "SelectedCar=02");
         Assert.Equal("Car02", BP_SmoothFollow.Instance.target.name);
         RaceScene.Drive(0, 1, 3);
         var camera = BP_SmoothFollow.Instance.transform;

@@ -94,8 +94,7 @@ public class RuleTests
     [Fact]
     public void AnUnknownSelectedCarKeepsTheFirstCarWithItsOwnStats()
     {
-        Race.Start(1, "01", "SelectedCar=09");
-        RaceScene.Run(3.6f);
+        Race.Started(1, "SelectedCar=09");
         Assert.Equal("Car01", Race.Car.name);
         Assert.Single(ChangeCar.Instance.Cars, car => car.activeSelf);
         Assert.Equal(0.5f, Race.Car.MaxSpeed);
@@ -113,8 +112,7 @@ public class RuleTests
         notifier.OnPauseControl02Click();
         Assert.Equal("isTilt", PlayerPrefs.GetString("Controller", ""));
         Assert.Equal(Vector3.one, notifier.control01.transform.localScale);
-        notifier = Race.Start(1, "01", "Controller=isJoystick");
-        RaceScene.Run(3.6f);
+        notifier = Race.Started(1, "Controller=isJoystick");
         Assert.True(notifier.Ctrls.All(control => control.activeSelf));
         notifier.OnPauseControl01Click();
         Assert.Equal("isJoystick", PlayerPrefs.GetString("Controller", ""));
